@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kudos;
 
 namespace Hundred.Visual {
 	[RequireComponent(typeof(MeshRenderer), typeof(MeshFilter))]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FenleZo.Abandoned.Sound;
 using FenleZo.Abandoned.UI;
 using FenleZo.Abandoned.Settings;
 

@@ -1,0 +1,9 @@
+using Zenject;
+
+namespace Abandoned
+{
+	public static class AbandonedSignal
+	{
+		public class OnLocationSwap : Signal<OnLocationSwap> {}
+	}
+}

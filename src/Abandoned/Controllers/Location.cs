@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Abandoned.Controllers
+{
+	public class Location : MonoBehaviour
+	{
+		public string identifier;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Abandoned.Controllers
+{
+	public enum TransitionType
+	{
+		Instant,
+		Teleportation,
+		Swap
+	}
+}

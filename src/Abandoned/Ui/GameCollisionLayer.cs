@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Abandoned.Ui
+{
+	public class GameCollisionLayer : MonoBehaviour
+	{
+	}
+}

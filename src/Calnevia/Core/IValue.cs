@@ -1,0 +1,8 @@
+namespace Calnevia.Core
+{
+    public interface IValue
+    {
+        float Get();
+        void Set(float value);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace FenleZo.Abandoned.Settings
+{
+    public class FontSettings : ScriptableObject
+    {
+    }
+}
