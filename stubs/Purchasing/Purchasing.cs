@@ -167,7 +167,7 @@ namespace UnityEngine.Purchasing
     public static class FakeStore
     {
         private static readonly List<string> approvals = new List<string>();
-        private static readonly List<Action> pending = new List<Action>();
+        private static readonly List<(int frame, Action action)> pending = new List<(int frame, Action action)>();
 
         // productId: the full id or its last dot-separated part.
         public static void Approve(string productId)
@@ -189,6 +189,7 @@ namespace UnityEngine.Purchasing
                 : new Dictionary<string, decimal>();
         }
 
+        // Answers come on the first engine frame after the call.
         internal static void NextFrame(Action action)
         {
             Hook();
@@ -196,17 +197,20 @@ namespace UnityEngine.Purchasing
             {
                 Engine.OnFrame += Flush;
             }
-            pending.Add(action);
+            pending.Add((Engine.FrameCount, action));
         }
 
         private static void Flush(float dt)
         {
-            Engine.OnFrame -= Flush;
-            var actions = pending.ToArray();
-            pending.Clear();
-            foreach (var action in actions)
+            var due = pending.Where(p => p.frame < Engine.FrameCount).ToList();
+            pending.RemoveAll(p => p.frame < Engine.FrameCount);
+            if (pending.Count == 0)
             {
-                action();
+                Engine.OnFrame -= Flush;
+            }
+            foreach (var p in due)
+            {
+                p.action();
             }
         }
 

@@ -38,11 +38,6 @@ namespace Spine
             this.owner = owner;
         }
 
-        internal bool OwnedBy(Spine.Unity.SkeletonAnimation skeleton)
-        {
-            return ReferenceEquals(owner, skeleton);
-        }
-
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             float duration = owner.animationDuration;
@@ -94,7 +89,7 @@ namespace Spine.Unity
     {
         public float animationDuration = 0.5f;
         public Dictionary<string, float> animationDurations = new Dictionary<string, float>();
-        public Spine.AnimationState state;
+        [System.NonSerialized] public Spine.AnimationState state;
 
         public Spine.AnimationState AnimationState
         {
@@ -104,15 +99,6 @@ namespace Spine.Unity
         public SkeletonAnimation()
         {
             state = new Spine.AnimationState(this);
-        }
-
-        private void Awake()
-        {
-            // A copy made by Instantiate gets its own state.
-            if (state == null || !state.OwnedBy(this))
-            {
-                state = new Spine.AnimationState(this);
-            }
         }
 
         private void Update()

@@ -35,11 +35,10 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && enabled && gameObject.activeInHierarchy)
+            if (enabled && gameObject.activeInHierarchy)
             {
                 onClick.Invoke();
             }

@@ -108,7 +108,7 @@ namespace UnityEngine
             FrameCount++;
             Time.deltaTime = dt;
             Time.time += dt;
-            foreach (var b in Live().Where(b => !b.started).ToList())
+            foreach (var b in Live().Where(b => !b.started).OrderBy(Order).ToList())
             {
                 if (!b.enabledCalled || b.started) continue;
                 b.started = true;

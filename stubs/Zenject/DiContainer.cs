@@ -41,12 +41,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteBinder AsTransient()
-        {
-            Single = false;
-            return this;
-        }
-
         public ConcreteBinder NonLazy()
         {
             IsNonLazy = true;
