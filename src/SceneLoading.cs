@@ -42,10 +42,11 @@ public class SceneLoading : MonoBehaviour
         Progress = 0.0f;
 
         AsyncOperation operation = SceneManager.LoadSceneAsync(_level);
-        // The scene stays inactive while the loop runs, so Progress can be shown in the meantime.
+        // The scene stays inactive while the loop runs, so Progress can be shown in the meantime;
+        // without activation, loading stops at 0.9, which ends the loop.
         operation.allowSceneActivation = false;
 
-        while (operation.progress < 0.95f)
+        while (operation.progress < 0.9f)
         {
             // Max keeps Progress from moving backwards between frames.
             Progress = Mathf.Max(operation.progress, Progress);
