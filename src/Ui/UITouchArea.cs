@@ -150,7 +150,7 @@ namespace Ui
 
             if (Input.GetMouseButtonDown(0) && hitable)
             {
-                previous = Input.mousePosition;
+                previous = sendDelta ? Input.mousePosition : (Vector3)coordinate;
 
                 drag = false;
                 distance = 0;
