@@ -50,6 +50,7 @@ namespace UnityEngine
             OpenedUrls.Clear();
             Under.Clear();
             TouchCount = 0;
+            SetScreen(1920, 1080);
             pendingScene = null;
             pendingAsync = null;
             pressed = null;
