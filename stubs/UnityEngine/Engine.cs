@@ -51,6 +51,7 @@ namespace UnityEngine
             Under.Clear();
             TouchCount = 0;
             SetScreen(1920, 1080);
+            Platform = RuntimePlatform.LinuxPlayer;
             pendingScene = null;
             pendingAsync = null;
             pressed = null;
