@@ -26,7 +26,6 @@ namespace UnityEngine
         public static int FrameCount { get; private set; }
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static string PersistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-data");
-        public static bool LogToConsole { get; set; }
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
         public static List<GameObject> Under { get; } = new List<GameObject>();
@@ -74,7 +73,7 @@ namespace UnityEngine
         {
             if (!scenes.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' is not registered");
             pendingScene = null;
-            foreach (var go in SceneObjects().Where(g => g.transform.parent == null && !g.dontDestroy).ToList()) Destroy(go);
+            foreach (var go in SceneObjects().Where(g => g.transform.parent == null).ToList()) Destroy(go);
             coroutines.RemoveAll(c => !c.owner);
             ActiveSceneName = name;
             building++;
@@ -175,7 +174,6 @@ namespace UnityEngine
         public static void Log(string message)
         {
             Logs.Add(message);
-            if (LogToConsole) Console.WriteLine(message);
         }
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.transform.Root.gameObject.prefab).ToList();
@@ -332,7 +330,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes)
-            { active = source.active, tag = source.tag, layer = source.layer };
+            { active = source.active, tag = source.tag };
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (var c in source.components.Where(c => !(c is Transform)))

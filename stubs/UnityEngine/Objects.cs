@@ -31,7 +31,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent);
         public static void Destroy(Object o) => Engine.Destroy(o);
         public static void DestroyImmediate(Object o) => Engine.Destroy(o);
-        public static void DontDestroyOnLoad(Object o) => ((o as Component)?.gameObject ?? o as GameObject).transform.Root.gameObject.dontDestroy = true;
         public static Object FindObjectOfType(Type type) => Engine.Find(type, false).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find(typeof(T), false).Cast<T>().ToArray();
@@ -41,9 +40,8 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, prefab, dontDestroy;
+        internal bool active = true, prefab;
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
@@ -60,7 +58,6 @@ namespace UnityEngine
 
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(Engine.ActiveSceneName);
 
         public void SetActive(bool value)
         {
@@ -153,8 +150,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
@@ -187,11 +182,6 @@ namespace UnityEngine
             get => parentTransform == null ? localEulerAngles : parentTransform.eulerAngles + localEulerAngles;
             set => localEulerAngles = parentTransform == null ? value : value - parentTransform.eulerAngles;
         }
-        public Quaternion rotation
-        {
-            get => new Quaternion { eulerAngles = eulerAngles };
-            set => eulerAngles = value.eulerAngles;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -216,8 +206,7 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (parentTransform == null) return;
             parentTransform.children.Remove(this);

@@ -10,13 +10,12 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; } = 1f / 60f;
         public static float time { get; internal set; }
-        public static int frameCount => Engine.FrameCount;
     }
 
     public static class Screen
@@ -36,7 +35,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString());
-        public static void LogWarning(object message) => Engine.Log("Warning: " + message);
         public static void LogError(object message) => Engine.Log("Error: " + message);
     }
 
@@ -63,15 +61,12 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static int GetInt(string key, int value = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : value;
         public static float GetFloat(string key, float value = 0) => prefs.TryGetValue(key, out var v) && v is float f ? f : value;
         public static string GetString(string key, string value = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : value;
         public static void SetInt(string key, int value) => prefs[key] = value;
         public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value;
-        public static void DeleteKey(string key) => prefs.Remove(key);
-        public static void Save() { }
     }
 
     // Fields as Unity serializes them: public or [SerializeField], not readonly, not [NonSerialized]; no properties.
@@ -145,7 +140,6 @@ namespace UnityEngine
         public Sprite(string name, float width, float height) { this.name = name; rect = new Rect(0, 0, width, height); }
     }
 
-    public class Texture2D : Object { }
     public class Font : Object { }
 
     public class AudioClip : Object
@@ -162,7 +156,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip oneShot) => isPlaying = true;
     }
 
     public class Camera : Behaviour
