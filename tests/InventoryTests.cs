@@ -43,27 +43,36 @@ namespace Tests
         public void ClicksSelectCombineAndSwap()
         {
             Game.Start();
-            PickUp("stick", "rope", "lamp");
+            PickUp("stick", "rope", "rope", "lamp");
             Engine.Click(Icon("stick"));
             Assert.Equal(1.5f, Icon("stick").transform.localScale.x);
             Assert.Equal("pickup", Game.Find("Managers/Sound").GetComponent<AudioSource>().clip.name);
             Engine.Click(Icon("lamp"));
             Assert.Equal("lamp", Items.Selected.Uid);
             Assert.Equal(1f, Icon("stick").transform.localScale.x);
-            Engine.Click(Icon("lamp"));
-            Engine.Drag(Icon("stick"), Icon("rope"));
+            Engine.Drag(Icon("stick"), Icon("lamp"));
+            Assert.Equal(1f, Icon("lamp").transform.localScale.x);
+            SavesManager.Instance.SaveProgress();
+            Engine.Drag(Icon("rope"), Icon("stick"));
+            Engine.Run(0.5f);
             Assert.True(Items.Contains(new ItemType("rod")) && !Items.Contains(new ItemType("stick")));
+            Assert.True(Icon("rod") != null && Icon("stick") == null);
+            SavesManager.Instance.SaveProgress();
+            Assert.Contains("rod", File.ReadAllText(Path.Combine(Application.persistentDataPath, "saves", "ta1.inventory.txt")));
         }
 
         [Fact]
         public void ClickingAnotherItemWithARecipeCombinesThem()
         {
             Game.Start();
-            PickUp("stick", "rope");
-            Engine.Click(Icon("stick"));
-            Engine.Click(Icon("rope"));
-            Engine.Run(0.5f);
-            Assert.NotNull(Icon("rod"));
+            PickUp("stick", "stick", "rope", "rope");
+            for (int i = 0; i < 2; i++)
+            {
+                Engine.Click(Icon("stick"));
+                Engine.Click(Icon("rope"));
+                Engine.Run(0.5f);
+                Assert.NotNull(Icon("rod"));
+            }
             Assert.Null(Icon("stick"));
         }
 
@@ -95,6 +104,7 @@ namespace Tests
             var pouch = (RectTransform)Game.Find(Inventory + "Poach").transform;
             Assert.Equal(new Vector2(0, -150), items.anchoredPosition);
             Game.Click(Inventory + "Toggle");
+            Assert.Equal("open", Game.Find("Managers/Sound").GetComponent<AudioSource>().clip.name);
             Assert.Equal(180f, toggle.eulerAngles.z, 3);
             Assert.Equal(Vector2.zero, items.anchoredPosition);
             Game.Click(Inventory + "Pouch");

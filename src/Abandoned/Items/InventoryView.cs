@@ -84,7 +84,7 @@ namespace Abandoned.Items
         {
             if (!force && _items.IsTweening) return;
 
-            Audio.AudioManager.Play(_settings.Close);
+            Audio.AudioManager.Play(_settings.Open);
             // The button turns to 180 degrees while open and back to 0 when closed.
             _button.DORotate(new Vector3(0, 0, 180), _settings.Button.Duration).SetDelay(_settings.Button.Delay).SetEase(_settings.Button.Ease);
             _items.Show(force);
@@ -96,7 +96,7 @@ namespace Abandoned.Items
             // Has no force option; a close request during a tween is dropped.
             if (_items.IsTweening) return;
 
-            Audio.AudioManager.Play(_settings.Open);
+            Audio.AudioManager.Play(_settings.Close);
             _button.DORotate(new Vector3(0, 0, 0), _settings.Button.Duration).SetDelay(_settings.Button.Delay).SetEase(_settings.Button.Ease);
             _items.Hide();
             _poach.Hide();

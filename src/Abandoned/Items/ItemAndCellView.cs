@@ -49,7 +49,7 @@ namespace Abandoned.Items
         }
         
         /// <summary>
-        /// An empty cell hides both the icon and the cell.
+        /// An empty cell hides both the icon and the cell; a filled one shows them.
         /// </summary>
         public void Refresh()
         {
@@ -62,7 +62,7 @@ namespace Abandoned.Items
             else
             {
                 _itemView.RefreshNotEmpty(_itemDataBase.Get(_cell.Thing).sprite);
-                _cellView.Activate(_cell.Quantity);
+                Active = true;
             }
         }
 

@@ -123,6 +123,8 @@ namespace Abandoned.Items
 			if (Singleton<BlockInputManager>.Instance.IsBlocked)
 				return;
 
+			// Lets go of an item held by a click before this one is taken.
+			inventoryController.Deselect();
 			_inventory.Select(_cell.Thing);
 			_dragging = true;
 
@@ -131,8 +133,11 @@ namespace Abandoned.Items
 		
 		public void OnDrop(Vector2 position)
 		{
-			// Combine failing still plays the Use sound; the selection is not cleared here.
-			AudioManager.Play(_inventory.Combine(_cell.Thing, _inventory.Selected) ? _settings.Combine : _settings.Use);
+			// A failed combine plays the Use sound and keeps the selection; a done one is used like a click's.
+			var combined = _inventory.Combine(_cell.Thing, _inventory.Selected);
+			AudioManager.Play(combined ? _settings.Combine : _settings.Use);
+			if (combined)
+				_onUse.Fire();
 		}
 
 		public void OnStopDrag(Vector2 position)
