@@ -14,7 +14,6 @@ using Hundred.Elbenia;
 using Hundred.Stages;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static Example.Scenes;
 
@@ -22,13 +21,6 @@ namespace Tests
 {
     public class PuzzlesAndValuesTests
     {
-        // The scene's touch object: pressed while the pointer is down.
-        class Touch : Interactable, IPointerDownHandler, IPointerUpHandler
-        {
-            public void OnPointerDown(PointerEventData e) => Set(true);
-            public void OnPointerUp(PointerEventData e) => Set(false);
-        }
-
         // Our own scene, objects and serialized fields set as a scene file holds them.
         static void Load(Action build)
         {
@@ -194,7 +186,7 @@ namespace Tests
         {
             DistanceValue near = null, far = null;
             Transform dial = null;
-            Touch touch = null;
+            TouchInteractable touch = null;
             VariableValue slider = null;
             Load(() =>
             {
@@ -203,7 +195,7 @@ namespace Tests
                 near = Add<DistanceValue>("Near", "target", target);
                 far = Add<DistanceValue>("Far", "target", target, "inverted", true, "clamped", true, "maximum", 2f);
                 dial = Add<RotateWithValue>("Dial", "value", near).transform;
-                touch = Add<Touch>("Touch");
+                touch = Add<TouchInteractable>("Touch");
                 slider = Add<VariableValue>("Slider", "value", 0.62f);
                 Add<GridValue>("Grid", "input", slider, "button", touch, "buttonActiveState", true);
             });
@@ -216,7 +208,7 @@ namespace Tests
             Assert.Equal(-90, dial.localEulerAngles.z, 3);
             Assert.Equal(0, far.Get());
             near.SetValue(0.5f);
-            Assert.Equal(0.75f, near.Get(), 4);
+            Assert.Equal(0.5f, near.Get(), 4);
         }
 
         [Fact]

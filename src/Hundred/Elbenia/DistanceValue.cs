@@ -36,9 +36,9 @@ namespace Hundred.Elbenia {
 		public override void SetValue (float value) {
 			Vector2 direction = (target.position - cached.position).normalized;
 
-			// Moves the target along the current line to it, by value of the min..max span plus
-			// the minimum offset.
-			target.position += (Vector3)(direction * (maximum - minimum) * value + direction * minimum);
+			// Places the target on the current line to it, value of the min..max span plus the
+			// minimum away from this object.
+			target.position = cached.position + (Vector3)(direction * (maximum - minimum) * value + direction * minimum);
 		}
 
 		void OnDrawGizmos () {
