@@ -133,7 +133,7 @@ namespace Abandoned.Items
 		
 		public void OnDrop(Vector2 position)
 		{
-			// A failed combine plays the Use sound and keeps the selection; a done one is used like a click's.
+			// A failed combine plays the Use sound and keeps the selection; one that works fires OnUse, as a click's does.
 			var combined = _inventory.Combine(_cell.Thing, _inventory.Selected);
 			AudioManager.Play(combined ? _settings.Combine : _settings.Use);
 			if (combined)
