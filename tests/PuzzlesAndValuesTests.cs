@@ -178,7 +178,7 @@ namespace Tests
             Assert.Equal(new[] { 0f, 0f }, new[] { v[0].Get(), v[5].Get() });
             Assert.Equal(-0.5f, dial.localEulerAngles.z, 1);
             Engine.Step(3600);
-            Assert.Equal((DateTime.Now.TimeOfDay.TotalSeconds + 3600) / 86400, clock.Get(), 3);
+            Assert.Equal((DateTime.Now.TimeOfDay.TotalSeconds + 3600) / 86400, clock.Get(), 0.001);
         }
 
         [Fact]
