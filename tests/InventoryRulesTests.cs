@@ -21,14 +21,12 @@ namespace Tests
         [Fact]
         public void PutStacksPlacesKeysInThePouchAndRefusesWhenFull()
         {
-            var (inventory, db) = Make(1, 1);
+            var (inventory, db) = Make(1);
             Assert.True(inventory.Put(T("a")) && inventory.Put(T("a")));
             Assert.Equal(2, inventory.Count(T("a")));
-            Assert.True(inventory.Put(T("b")));
-            Assert.False(inventory.Put(T("c")));
-            var (keys, keyDb) = Make();
-            keys.Put(T("key2"));
-            Assert.True(keyDb.Cells[keyDb.Size + 2].Contains(T("key2")));
+            Assert.False(inventory.Put(T("b")));
+            inventory.Put(T("key2"));
+            Assert.True(db.Cells[db.Size + 2].Contains(T("key2")));
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace Tests
             Game.Click("UI/Screen/SettingsButton");
             Open("Settings/view/Back");
             Assert.Empty(Shown());
+            Assert.True(Source("Music").clip == null && Source("Music").mute);
             try
             {
                 Engine.SetScreen(1200, 800);
@@ -79,6 +80,8 @@ namespace Tests
                     Assert.Equal(new[] { "MainMenu" }, Shown());
                 }
                 Assert.True(!On("MainMenu/view/BackWide") && On("MainMenu/view/BackShort"));
+                Open("MainMenu/view/Continue");
+                Assert.Null(Source("Music").clip);
             }
             finally { Engine.SetScreen(1920, 1080); }
         }
@@ -186,9 +189,11 @@ namespace Tests
         public void HintsWalkthroughAndRateUs()
         {
             Game.Start();
+            AudioManager.Music("TA1/Game");
             Game.Click("UI/Screen/HintButton");
             Open("Hints/view/UseHint");
             Assert.Empty(Shown());
+            Assert.Null(Source("Music").clip);
             Assert.Contains("gears", Game.Find("Messages/Text").GetComponent<TMP_Text>().text);
             FakeStore.Approve("noads");
             Game.Click("UI/Screen/MenuButton");

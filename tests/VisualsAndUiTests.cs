@@ -84,7 +84,7 @@ namespace Tests
             Assert.Equal(2f, rm.vertices[0].y);
             Set(rope, "height", 3f);
             Engine.Step();
-            Assert.Equal(new[] { 4f, 4f, 1f, 1f }, rm.vertices.Select(v => v.y));
+            Assert.Equal(new[] { 3f, 3f, 0f, 0f }, rm.vertices.Select(v => v.y));
         }
 
         [Fact]

@@ -31,10 +31,12 @@ namespace Abandoned.Audio
 			Instance._sound.Play();
 		}
 
-		// Plays the track at the Resources path and remembers the one before it.
+		// Plays the track at the Resources path and remembers the one before it, so playing the
+		// same track again keeps the one to go back to.
 		public static void Music(string path)
 		{
-			_previousTrack = _track;
+			if (path != _track)
+				_previousTrack = _track;
 			_track = path;
 			if (Instance == null)
 				return;

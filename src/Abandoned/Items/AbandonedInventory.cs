@@ -56,9 +56,8 @@ namespace Abandoned.Items
 				return true;
 			}
 
-			// This scan also reaches empty pouch cells, so an ordinary item can land there once
-			// regular cells are full.
-			for (int i = 0, l = _db.Length; i < l; i++)
+			// Ordinary items only take regular cells; the pouch cells stay for their keys.
+			for (int i = 0, l = _db.Size; i < l; i++)
 			{
 				if (_db.Cells[i].IsEmpty())
 				{
@@ -67,7 +66,7 @@ namespace Abandoned.Items
 				}
 			}
 
-			// Returns false when every cell is taken; the item is dropped.
+			// Returns false when every regular cell is taken; the item is dropped.
 			return false;
 		}
 

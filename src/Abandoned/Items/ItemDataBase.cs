@@ -29,11 +29,10 @@ namespace Abandoned.Items
 		{
 			foreach (var combination in Combinations)
 			{
-				// Matches either order, but a recipe whose A and B are the same item also matches
-				// a pair holding just one of it.
+				// Matches either order; B must match the item that A did not.
 				if (combination.A.Is(a) || combination.A.Is(b))
 				{
-					if (combination.B.Is(a) || combination.B.Is(b))
+					if (combination.B.Is(combination.A.Is(a) ? b : a))
 					{
 						// The first matching recipe wins.
 						return combination.Result;

@@ -102,8 +102,8 @@ namespace Abandoned.Items
                 _start = _rectangle.position;
                 _rectangle.DOMove(_cell.position, 0.2f + distance * 0.00025f);
                 // Lerps toward the cell's current position each frame, so it still lands if the
-                // cell moves mid-tween.
-                DOVirtual.Float(0, 1, 0.2f + distance * 0.00025f, DoMove);
+                // cell moves mid-tween; targeted at the rect so the next DOKill stops it too.
+                DOVirtual.Float(0, 1, 0.2f + distance * 0.00025f, DoMove).SetTarget(_rectangle);
             }
             else
             {

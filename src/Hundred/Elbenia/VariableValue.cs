@@ -30,13 +30,13 @@ namespace Hundred.Elbenia {
 		}
 
 		public override void SetValue (float value) {
-			// Cycle wraps above 1 by modulo; exactly 1 stays 1.
+			// Cycle wraps above 1 and below -1 by modulo; exactly 1 stays 1.
 			this.value = cycle ?
-				value > 1f ? value % 1f : value :
+				value > 1f || value < -1f ? value % 1f : value :
 				value;
 			
 			if ( cycle && this.value < 0f ) {
-				// Adds one lap only, so cycling values below -1 stay negative until clamped.
+				// One lap brings the remaining -1..0 into 0..1.
 				this.value += 1f;
 			}
 

@@ -129,6 +129,10 @@ namespace Hundred.Visual {
 			DrawMesh();
 		}
 
+		private void OnDestroy () {
+			Destroy(mesh);
+		}
+
 		void OnDrawGizmosSelected () {
 			Update();
 		}

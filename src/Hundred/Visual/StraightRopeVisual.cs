@@ -44,8 +44,9 @@ namespace Hundred.Visual {
 			vertices.Clear();
 			uvs.Clear();
 
-			Vector3 from = transform.localPosition + new Vector3(0, height, 0);
-			Vector3 to = transform.localPosition;
+			// Vertices are in this object's own space, so the quad starts at its origin.
+			Vector3 from = new Vector3(0, height, 0);
+			Vector3 to = Vector3.zero;
 
 			// Vertices and uvs were just cleared, so these always refill; triangles and colors are
 			// filled once and reused.
@@ -105,12 +106,16 @@ namespace Hundred.Visual {
 			}
 		}
 
+		private void OnDestroy () {
+			Destroy(mesh);
+		}
+
 		void OnDrawGizmosSelected () {
-			Vector3 from = transform.localPosition;
-			Vector3 to = from + new Vector3(0, -height, 0);
-			Gizmos.DrawWireCube(transform.localPosition + from, new Vector3(1f,1f,1f));
-			Gizmos.DrawWireCube(transform.localPosition + to, new Vector3(1f,1f,1f));
-			Gizmos.DrawLine(transform.localPosition + from, transform.localPosition + to);
+			Vector3 from = transform.position;
+			Vector3 to = from + new Vector3(0, height, 0);
+			Gizmos.DrawWireCube(from, new Vector3(1f,1f,1f));
+			Gizmos.DrawWireCube(to, new Vector3(1f,1f,1f));
+			Gizmos.DrawLine(from, to);
 			// Keeps the mesh in step with inspector edits in the editor.
 			Update();
 		}

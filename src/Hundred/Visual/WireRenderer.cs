@@ -130,6 +130,10 @@ namespace Hundred.Visual {
 			DrawMesh();
 		}
 
+		private void OnDestroy () {
+			Destroy(mesh);
+		}
+
 		void OnDrawGizmosSelected () {
 			// Needs at least two points to draw a segment; a null list would throw here.
 			if ( points.Count > 1 ) {

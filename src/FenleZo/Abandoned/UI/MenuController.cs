@@ -90,11 +90,11 @@ namespace FenleZo.Abandoned.UI
             PaymentWaitTick();
         }
 
-        public void HideScreens()
+        public void HideScreens(bool silent = true)
         {
             for (int i = 0; i < screens.Count; i++)
             {
-                screens[i].HideScreen(true);
+                screens[i].HideScreen(silent);
             }
         }
 

@@ -10,7 +10,7 @@ namespace FenleZo.Abandoned.UI.Screens
     {
         void Start()
         {
-            BackAction = MenuController.Instance.HideScreens;
+            BackAction = () => MenuController.Instance.HideScreens(false);
         }
 
         protected override void BeforeShow()
@@ -36,7 +36,7 @@ namespace FenleZo.Abandoned.UI.Screens
         private void UseHintDone()
         {
             HintManager.Instance.UseHint();
-            HideScreen();
+            MenuController.Instance.HideScreens(false);
         }
 
         public void OpenWalkthrough()

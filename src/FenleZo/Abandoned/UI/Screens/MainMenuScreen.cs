@@ -108,7 +108,7 @@ namespace FenleZo.Abandoned.UI.Screens
         public void OpenSettingsFromGame()
         {
             AudioManager.Instance.ClickSound();
-            MenuController.Instance.settingsScreen.SetBackAction(MenuController.Instance.HideScreens);
+            MenuController.Instance.settingsScreen.SetBackAction(() => MenuController.Instance.HideScreens(false));
             MenuController.Instance.settingsScreen.ShowScreen();
         }
 

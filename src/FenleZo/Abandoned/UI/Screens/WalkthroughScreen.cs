@@ -15,7 +15,7 @@ namespace FenleZo.Abandoned.UI.Screens
 
         void Start()
         {
-            BackAction = MenuController.Instance.HideScreens;
+            BackAction = () => MenuController.Instance.HideScreens(false);
         }
 
         protected override void BeforeShow()
