@@ -27,25 +27,25 @@ namespace Abandoned.Puzzles.TA1000
     [SerializeField] private Gear _gearLittleBottom;
     [SerializeField] private Gear _gearHandleTop;
     [SerializeField] private Gear _gearHandleBottom;
-    private GearConnection _a;
-    private GearConnection _b;
+    private GearConnection _topChain;
+    private GearConnection _bottomChain;
     private float _value;
 
     private void Start()
     {
-      _a = new GearConnection();
+      _topChain = new GearConnection();
       // Each chain steps its angle down from the handle to the large gear; both chains share the
       // middle and large gears.
-      _a.Add(_gearHandleTop, 1.00f);
-      _a.Add(_gearLittleTop, 0.75f);
-      _a.Add(_gearMiddle, 0.40f);
-      _a.Add(_gearLarge, 0.075f);
+      _topChain.Add(_gearHandleTop, 1.00f);
+      _topChain.Add(_gearLittleTop, 0.75f);
+      _topChain.Add(_gearMiddle, 0.40f);
+      _topChain.Add(_gearLarge, 0.075f);
 
-      _b = new GearConnection();
-      _b.Add(_gearHandleBottom, 1.00f);
-      _b.Add(_gearLittleBottom, 0.75f);
-      _b.Add(_gearMiddle, 0.40f);
-      _b.Add(_gearLarge, 0.075f);
+      _bottomChain = new GearConnection();
+      _bottomChain.Add(_gearHandleBottom, 1.00f);
+      _bottomChain.Add(_gearLittleBottom, 0.75f);
+      _bottomChain.Add(_gearMiddle, 0.40f);
+      _bottomChain.Add(_gearLarge, 0.075f);
     }
 
     private void Update()
@@ -72,9 +72,9 @@ namespace Abandoned.Puzzles.TA1000
       _stickTop.Set(value);
       _stickBottom.Set(1.0f - value);
 
-      // Chain b runs after chain a, so b's angles stay on the shared gears.
-      _a.Rotate(value);
-      _b.Rotate(value);
+      // The bottom chain runs after the top one, so its angles stay on the shared gears.
+      _topChain.Rotate(value);
+      _bottomChain.Rotate(value);
     }
 
     private class GearConnection

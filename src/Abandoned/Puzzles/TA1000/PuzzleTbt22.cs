@@ -77,18 +77,18 @@ namespace Abandoned.Puzzles.TA1000
         if (!wait)
         {
           wait = true;
-          var match = false;
+          var mismatch = false;
           for (int i = 0; i < _butonsOrder.Length; i++)
           {
-            // Here match means a mismatch was found, which plays the fail animation.
+            // Any step that differs from Password plays the fail animation.
             if (Password[i] != _butonsOrder[i])
             {
-              match = true;
+              mismatch = true;
               break;
             }
           }
 
-          Play(_lever, match ? Fail : Success);
+          Play(_lever, mismatch ? Fail : Success);
         }
       }
     }
