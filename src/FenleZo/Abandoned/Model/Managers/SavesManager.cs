@@ -97,8 +97,8 @@ namespace FenleZo.Abandoned.Model.Managers
 
         public bool IsChapterHasSaves(int id)
         {
-            StorageFileText scene1LocationStorage = new StorageFileText("saves", "ta" + id + ".location.txt");
-            return scene1LocationStorage.is_local_file_exists;
+            StorageFileText locationStorage = new StorageFileText("saves", "ta" + id + ".location.txt");
+            return locationStorage.is_local_file_exists;
         }
 
         public IEnumerator LoadProgress(System.Action LoadFinished)
@@ -149,28 +149,28 @@ namespace FenleZo.Abandoned.Model.Managers
                     Dictionary<string, double> saveValuesData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, double>>(sceneSaveValuesStorage.value);
                     if (saveValues != null)
                     {
-                        Dictionary<string, AbstractValue> s = new Dictionary<string, AbstractValue>();
+                        Dictionary<string, AbstractValue> byGuid = new Dictionary<string, AbstractValue>();
                         for (int i = 0; i < saveValues.Length; i++)
                         {
                             if (saveValues[i] != null)
                             {
-                                if (s.ContainsKey(saveValues[i].guid.Value))
+                                if (byGuid.ContainsKey(saveValues[i].guid.Value))
                                 {
                                     Debug.LogError("Save value key is already exists: " + saveValues[i].guid.Value + ". " + JalbeRel.GetObjectPath(saveValues[i].transform));
                                 }
                                 else
                                 {
-                                    s.Add(saveValues[i].guid.Value, saveValues[i]);
+                                    byGuid.Add(saveValues[i].guid.Value, saveValues[i]);
                                 }
                             }
                         }
                         foreach (string key in saveValuesData.Keys)
                         {
-                            if (s.ContainsKey(key))
+                            if (byGuid.ContainsKey(key))
                             {
-                                if (s[key] is AbstractValue)
+                                if (byGuid[key] is AbstractValue)
                                 {
-                                    s[key].Value = saveValuesData[key];
+                                    byGuid[key].Value = saveValuesData[key];
                                 }
                             }
                         }
@@ -186,26 +186,26 @@ namespace FenleZo.Abandoned.Model.Managers
                     Dictionary<string, string> variomatorsData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(sceneVariomatorsStorage.value);
                     if (variomators != null)
                     {
-                        Dictionary<string, Variomator> s = new Dictionary<string, Variomator>();
+                        Dictionary<string, Variomator> byGuid = new Dictionary<string, Variomator>();
                         for (int i = 0; i < variomators.Length; i++)
                         {
                             if (variomators[i] != null)
                             {
-                                if (s.ContainsKey(variomators[i].guid.Value))
+                                if (byGuid.ContainsKey(variomators[i].guid.Value))
                                 {
                                     Debug.LogError("Variomator name is already exists: " + variomators[i].guid.Value + ". " + JalbeRel.GetObjectPath(variomators[i].transform));
                                 }
                                 else
                                 {
-                                    s.Add(variomators[i].guid.Value, variomators[i]);
+                                    byGuid.Add(variomators[i].guid.Value, variomators[i]);
                                 }
                             }
                         }
                         foreach (string key in variomatorsData.Keys)
                         {
-                            if (s.ContainsKey(key))
+                            if (byGuid.ContainsKey(key))
                             {
-                                s[key].SetVarioState(variomatorsData[key]);
+                                byGuid[key].SetVarioState(variomatorsData[key]);
                             }
                         }
                     }
@@ -220,26 +220,26 @@ namespace FenleZo.Abandoned.Model.Managers
                     Dictionary<string, string> multivariantSpritesData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(sceneMultivariantSpriteStorage.value);
                     if (multivariantSprites != null)
                     {
-                        Dictionary<string, MultivariantSprite> s = new Dictionary<string, MultivariantSprite>();
+                        Dictionary<string, MultivariantSprite> byGuid = new Dictionary<string, MultivariantSprite>();
                         for (int i = 0; i < multivariantSprites.Length; i++)
                         {
                             if (multivariantSprites[i] != null)
                             {
-                                if (s.ContainsKey(multivariantSprites[i].guid.Value))
+                                if (byGuid.ContainsKey(multivariantSprites[i].guid.Value))
                                 {
                                     Debug.LogError("MultivariantSprite name is already exists: " + multivariantSprites[i].guid.Value + ". " + JalbeRel.GetObjectPath(multivariantSprites[i].transform));
                                 }
                                 else
                                 {
-                                    s.Add(multivariantSprites[i].guid.Value, multivariantSprites[i]);
+                                    byGuid.Add(multivariantSprites[i].guid.Value, multivariantSprites[i]);
                                 }
                             }
                         }
                         foreach (string key in multivariantSpritesData.Keys)
                         {
-                            if (s.ContainsKey(key))
+                            if (byGuid.ContainsKey(key))
                             {
-                                s[key].SetMultivariantState(multivariantSpritesData[key]);
+                                byGuid[key].SetMultivariantState(multivariantSpritesData[key]);
                             }
                         }
                     }
@@ -391,40 +391,40 @@ namespace FenleZo.Abandoned.Model.Managers
 
         public void DeleteProgress(int id)
         {
-            StorageFileText scene1LocationStorage = new StorageFileText("saves", "ta" + id + ".location.txt");
-            StorageFileText scene1SaveValuesStorage = new StorageFileText("saves", "ta" + id + ".savevalues.txt");
-            StorageFileText scene1VariomatorsStorage = new StorageFileText("saves", "ta" + id + ".variomators.txt");
-            StorageFileText scene1MultivariantSpriteStorage = new StorageFileText("saves", "ta" + id + ".multivariantSprites.txt");
-            StorageFileText scene1InventoryStorage = new StorageFileText("saves", "ta" + id + ".inventory.txt");
-            StorageFileText scene1NotesStorage = new StorageFileText("saves", "ta" + id + ".notes.txt");
-            StorageFileText scene1MessagesStorage = new StorageFileText("saves", "ta" + id + ".messages.txt");
-            if (scene1LocationStorage != null)
+            StorageFileText locationStorage = new StorageFileText("saves", "ta" + id + ".location.txt");
+            StorageFileText saveValuesStorage = new StorageFileText("saves", "ta" + id + ".savevalues.txt");
+            StorageFileText variomatorsStorage = new StorageFileText("saves", "ta" + id + ".variomators.txt");
+            StorageFileText multivariantSpriteStorage = new StorageFileText("saves", "ta" + id + ".multivariantSprites.txt");
+            StorageFileText inventoryStorage = new StorageFileText("saves", "ta" + id + ".inventory.txt");
+            StorageFileText notesStorage = new StorageFileText("saves", "ta" + id + ".notes.txt");
+            StorageFileText messagesStorage = new StorageFileText("saves", "ta" + id + ".messages.txt");
+            if (locationStorage != null)
             {
-                scene1LocationStorage.RemoveContent();
+                locationStorage.RemoveContent();
             }
-            if (scene1SaveValuesStorage != null)
+            if (saveValuesStorage != null)
             {
-                scene1SaveValuesStorage.RemoveContent();
+                saveValuesStorage.RemoveContent();
             }
-            if (scene1VariomatorsStorage != null)
+            if (variomatorsStorage != null)
             {
-                scene1VariomatorsStorage.RemoveContent();
+                variomatorsStorage.RemoveContent();
             }
-            if (scene1MultivariantSpriteStorage != null)
+            if (multivariantSpriteStorage != null)
             {
-                scene1MultivariantSpriteStorage.RemoveContent();
+                multivariantSpriteStorage.RemoveContent();
             }
-            if (scene1InventoryStorage != null)
+            if (inventoryStorage != null)
             {
-                scene1InventoryStorage.RemoveContent();
+                inventoryStorage.RemoveContent();
             }
-            if (scene1NotesStorage != null)
+            if (notesStorage != null)
             {
-                scene1NotesStorage.RemoveContent();
+                notesStorage.RemoveContent();
             }
-            if (scene1MessagesStorage != null)
+            if (messagesStorage != null)
             {
-                scene1MessagesStorage.RemoveContent();
+                messagesStorage.RemoveContent();
             }
         }
 
