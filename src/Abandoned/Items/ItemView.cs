@@ -45,7 +45,7 @@ namespace Abandoned.Items
         /// </summary>
         public void Move(Vector2 position)
         {
-            var viewportPoint = (Vector2)Camera.main.WorldToViewportPoint(position);
+            var viewportPoint = Camera.main.WorldToViewportPoint(position);
             Canvas rootCanvas = GetComponentInParent<Canvas>();
             RectTransform canvasRect = rootCanvas.GetComponent<RectTransform>();
             // Assumes the icon sits two levels under the mask RectTransform.

@@ -109,8 +109,6 @@ namespace Abandoned.Puzzles.Messages
 
     public void UpdateTexts()
     {
-      var y = 0;
-      y++;
     }
   }
 }
