@@ -83,24 +83,24 @@ namespace Abandoned.Items
 			if (_view.isInverseOrder)
 			{
 				var container = items.transform.Find("Container");
-				var newRc = new Transform[container.childCount];
-				for (int i = 0; i < newRc.Length; i++)
-					newRc[i] = container.GetChild(i);
+				var children = new Transform[container.childCount];
+				for (int i = 0; i < children.Length; i++)
+					children[i] = container.GetChild(i);
 
-				for (int i = 0; i < newRc.Length; i++)
-					newRc[i].SetAsFirstSibling();
+				for (int i = 0; i < children.Length; i++)
+					children[i].SetAsFirstSibling();
 			}
 
 			{
 				var container = poach.transform.Find("Container");
 				if (container)
 				{
-					var newRc = new Transform[container.childCount];
-					for (int i = 0; i < newRc.Length; i++)
-						newRc[i] = container.GetChild(i);
+					var children = new Transform[container.childCount];
+					for (int i = 0; i < children.Length; i++)
+						children[i] = container.GetChild(i);
 
-					for (int i = 0; i < newRc.Length; i++)
-						newRc[i].SetAsFirstSibling();
+					for (int i = 0; i < children.Length; i++)
+						children[i].SetAsFirstSibling();
 				}
 			}
 

@@ -36,7 +36,7 @@ namespace Abandoned.Items
 			for (int i = 0; i < Size; i++)
 				Cells[i] = new Cell();
 
-			for (int i = Size, _length = Size + Keys; i < _length; i++)
+			for (int i = Size, length = Size + Keys; i < length; i++)
 				Cells[i] = new Cell(true);
 		}
 

@@ -10,7 +10,7 @@ namespace FenleZo.Cola
         public UnityEvent OnClickOff;
 
         Button button;
-        bool isCliked;
+        bool isClicked;
 
         void Start()
         {
@@ -23,15 +23,15 @@ namespace FenleZo.Cola
         /// </summary>
         void Update()
         {
-            if(button && button.Value == 0 && isCliked)
+            if(button && button.Value == 0 && isClicked)
             {
-                isCliked = false;
+                isClicked = false;
                 OnClickOff.Invoke();
             }
 
-            if (button && button.Value != 0 && !isCliked)
+            if (button && button.Value != 0 && !isClicked)
             {
-                isCliked = true;
+                isClicked = true;
                 OnClick.Invoke();
             }
         }

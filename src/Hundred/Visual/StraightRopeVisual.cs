@@ -12,7 +12,7 @@ namespace Hundred.Visual {
 		/// <summary>
 		/// Last drawn height, compared each frame to skip rebuilding.
 		/// </summary>
-		[HideInInspector] private float Height = 0f;
+		[HideInInspector] private float lastHeight = 0f;
 		[SerializeField] private float width = 0f;
 		private MeshRenderer meshRenderer;
 		private MeshFilter meshFilter;
@@ -96,10 +96,10 @@ namespace Hundred.Visual {
 
 		private void Update () {
 
-			// Height is written before the check so one change triggers exactly one rebuild.
-			bool different = height != Height;
+			// lastHeight is written before the check so one change triggers exactly one rebuild.
+			bool different = height != lastHeight;
 
-			Height = height;
+			lastHeight = height;
 
 			if ( different ) {
 				DrawMesh();

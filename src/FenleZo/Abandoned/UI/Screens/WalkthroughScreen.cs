@@ -42,8 +42,8 @@ namespace FenleZo.Abandoned.UI.Screens
             AudioManager.Instance.MuteMusic();
 
             // A new web view is made on every show; CloseAndBack destroys it.
-            GameObject webViweObject = new GameObject("UniWebView");
-            webView = webViweObject.AddComponent<UniWebView>();
+            GameObject webViewObject = new GameObject("UniWebView");
+            webView = webViewObject.AddComponent<UniWebView>();
             webView.ReferenceRectTransform = viewRect;
             webView.Load(url, false);
             webView.Show(false, UniWebViewTransitionEdge.None, 0.4f);
