@@ -87,6 +87,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ContinueInAChapterKeepsTheMenuTrackItPlays()
+        {
+            Game.Start("2ta1", 2.5f);
+            Open("MainMenu/view/Play");
+            Open("Play/view/Chapter1/Play");
+            Game.Click("UI/Screen/MenuButton");
+            Open("MainMenu/view/Continue");
+            Assert.Equal("Abandoned", Source("Music").clip?.name);
+        }
+
+        [Fact]
         public void PlayScreenLocksPaidChaptersDeletesSavesAndPlays()
         {
             Game.Start();

@@ -18,6 +18,8 @@ namespace Abandoned.Audio
 
 		private void Awake()
 		{
+			// A new scene's music source plays nothing yet, whatever the last scene played.
+			_track = null;
 			_sound.volume = GetSoundVolume();
 			_music.volume = GetMusicVolume();
 		}
@@ -32,10 +34,10 @@ namespace Abandoned.Audio
 		}
 
 		// Plays the track at the Resources path and remembers the one before it, so playing the
-		// same track again keeps the one to go back to.
+		// same track again keeps the one to go back to, or makes itself that one if there is none.
 		public static void Music(string path)
 		{
-			if (path != _track)
+			if (path != _track || _previousTrack == null)
 				_previousTrack = _track;
 			_track = path;
 			if (Instance == null)
